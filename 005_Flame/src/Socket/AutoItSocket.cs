@@ -1,0 +1,87 @@
+using System;
+using System.Net.Sockets;
+using System.Runtime.Remoting.Channels;
+
+namespace Flame.Socket
+{
+    public class AutoItSocket
+    {
+        private string _result;
+        private int id = 0;
+        private AutoIt _autoit;
+        private TcpServer_ _socket;
+        public const int Waiting = 100;
+        /// <summary>
+        /// Starts the listener before the interpreter so the generated script's TCPConnect has
+        /// something to reach.
+        /// </summary>
+        public AutoItSocket(string exePath, string hostName = "127.0.0.1", int port = 8000)
+        {
+            _autoit = new AutoIt(exePath);
+            _socket = new TcpServer_(hostName, port, Waiting);
+            // The generated script uses {0} for the host, {1} for the port and {2} for the sleep
+            // time in milliseconds.
+            string sc = String.Format(@"
+TCPStartup()
+$ConnectedSocket = TCPConnect(""{0}"", {1}) 
+Func l($s)
+	TCPSend($ConnectedSocket, StringToBinary(""11"" & $s, 4))
+	sleep({2});
+EndFunc  
+Func x()
+	TCPSend($ConnectedSocket, ""00"")
+	Exit
+EndFunc 
+Func get($name)
+	TCPSend($ConnectedSocket, ""20"" & $name)
+	sleep({2});
+EndFunc 
+Func set()
+	TCPSend($ConnectedSocket, ""21"")
+	sleep({2});
+EndFunc 
+While 1
+	$recv = TCPRecv($ConnectedSocket, 4, 1)
+	if not $recv = 0 Then
+		$s = BinaryToString(TCPRecv($ConnectedSocket, $recv, 1))
+		
+	EndIf
+WEnd", hostName, port, Waiting);
+            _socket.Start();
+            // Busy-waits until the listener thread is ready to accept a client.
+            while (_socket.StatusServer != StatusServer.WaitingForClient) { }
+            _autoit.Start(sc);
+            // Busy-waits until the interpreter connects; this hangs if it never does.
+            while (_socket.StatusServer == StatusServer.WaitingForClient) { }
+        }
+
+        public void Close()
+        {
+            // Sends x() so the interpreter exits before the server side closes.
+            Execute("x()");
+            _socket.Close();
+        }
+
+        public string Execute(string script)
+        {
+            _result = null;
+            id ++;
+            // A handler is added on every call and never removed, so handlers pile up.
+            _socket.OnMessage += _socket_OnMessage;
+            _socket.Send(new TcpServer_.Message() { Id = id, Script = script }); 
+            // Spins until a reply with a matching id arrives; there is no timeout.
+            while (_result == null) { }
+            return _result;
+        }
+
+        void _socket_OnMessage(object sender, TcpServer_.MessageEventArgs e)
+        {
+            // Ignores replies to earlier requests, which can be delivered again by old handlers.
+            if (e.Message.Id == id)
+            {
+                _result = e.Result.Data;
+            }
+        }
+    }
+
+}
