@@ -8,7 +8,15 @@ namespace Flame.Dlr
 	{
 		public static Result Execute(this IExecEngines exec,Type type, string text)
 		{
-			return exec.GetEngine(type).Execute(text);
+			// An engine's exception becomes the result's data, as the cells show it.
+			try
+			{
+				return exec.GetEngine(type).Execute(text);
+			}
+			catch (Exception e)
+			{
+				return new Result { Data = e };
+			}
 		}
 
 		public static ManagerSettings GetFromAllExecutableInCurrentDomain()
