@@ -10,7 +10,7 @@ namespace Flame.Tests
 {
 	public class CoreTests
 	{
-		static Manager NewManager()
+		internal static Manager NewManager()
 		{
 			var manager = new Manager(new ScopeParameters(), ManagerHelper.GetFromAllExecutableInCurrentDomain());
 			manager.ScopeParameters.AddAppDomainAssemblies();

@@ -20,9 +20,9 @@ namespace Flame.Reflection
 
         public IEnumerable<string> GetList(string s)
         {
-            // dir() returns a Python list, which is cast to List; a non-list result leaves r null
+            // dir() returns a Python list, which is cast to PythonList; a non-list result leaves r null
             // and Select then throws.
-            List r = _compiler.Execute("dir(" + s + ")").Data as List;
+            PythonList r = _compiler.Execute("dir(" + s + ")").Data as PythonList;
             return r.Select(x => x.ToString());
         }
 
