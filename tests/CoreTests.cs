@@ -10,9 +10,19 @@ namespace Flame.Tests
 {
 	public class CoreTests
 	{
-		internal static Manager NewManager()
+		/// <summary>
+		/// Registers the languages of every plug-in beside the tests, as the program does with its
+		/// plug-in folder.
+		/// </summary>
+		internal static void LoadPlugins()
+		{
+			Flame.Base.DlrPluginLoader.LoadAll(System.IO.Path.GetDirectoryName(typeof(CoreTests).Assembly.Location));
+		}
+
+		internal static Manager NewManager(params Variable[] variables)
 		{
 			var manager = new Manager(new ScopeParameters(), ManagerHelper.GetFromAllExecutableInCurrentDomain());
+			manager.ScopeParameters.Variables.AddRange(variables);
 			manager.ScopeParameters.AddAppDomainAssemblies();
 			manager.Clear();
 			return manager;

@@ -9,12 +9,13 @@ namespace Flame.Tests
 {
 	public class IronTests
 	{
-		static readonly Manager manager = CoreTests.NewManager();
+		static readonly Manager manager;
 		static readonly StringBuilder printed = new StringBuilder();
 
 		static IronTests()
 		{
-			Flame.Dlr.Net40.DlrPlugin.Load();
+			CoreTests.LoadPlugins();
+			manager = CoreTests.NewManager();
 			manager.OnOutput += (s, e) => printed.Append(e.Output);
 		}
 

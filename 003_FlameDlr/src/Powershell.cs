@@ -48,7 +48,9 @@ namespace Flame.Dlr
             catch (Exception ex)
             {
                 // The failure is kept rather than rethrown so the host can still construct the
-                // language and show install guidance on first use.
+                // language and show install guidance on first use; a runspace that did not open is
+                // dropped, so that guidance is what Execute answers.
+                _runspace = null;
                 _exception = ex;
             }
         }

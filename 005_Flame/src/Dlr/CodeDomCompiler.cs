@@ -66,12 +66,13 @@ namespace Flame.Dlr
 		}
 
 		/// <summary>
-		/// The assembly becomes a reference of the next compiles; one without a file is skipped.
+		/// The assembly becomes a reference of the next compiles; one without a file is skipped, and
+		/// so is a second file of the same name, which the compilers reject.
 		/// </summary>
 		public ResultAssembly AddAssembly(AssemblyWrapper res)
 		{
 			bool loaded = !string.IsNullOrEmpty(res.Location);
-			if (loaded && !_references.Contains(res.Location))
+			if (loaded && !_references.Any(r => Path.GetFileName(r) == Path.GetFileName(res.Location)))
 				_references.Add(res.Location);
 			return new ResultAssembly { Loaded = loaded, Exception = null, Language = GetType() };
 		}

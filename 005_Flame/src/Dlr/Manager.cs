@@ -59,6 +59,7 @@ namespace Flame.Dlr
 				return engine;
 
 			engine = create(type, type.Name);
+			engine.ClearScope(ScopeParameters);
 			if (engine is IStreamedOutput)
 			{
 				var stream = new StreamOutput();
