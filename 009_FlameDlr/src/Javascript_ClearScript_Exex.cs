@@ -71,7 +71,9 @@ namespace Flame.Dlr
 
         public void AddVariable(Variable variable)
         {
-            _engine.AddHostObject(variable.Name, variable.Data);
+            // A global of the script: numbers and strings as script values, other objects as host
+            // objects (AddHostObject refuses numbers and strings).
+            _engine.Script[variable.Name] = variable.Data;
         }
 
         public void Set(Stream stream)

@@ -69,14 +69,15 @@ namespace System.Management.Automation.Runspaces
 		}
 
 		/// <summary>
-		/// The PowerShell program ends when its input closes. Close doesn't wait for that: it is
-		/// called from a finalizer, where waiting for a process can hang Mono's shutdown.
+		/// The PowerShell program ends when its input closes. Close is called from a finalizer, so it
+		/// neither waits for the process (that can hang Mono's shutdown) nor flushes a writer that
+		/// may be finalized already: everything sent was flushed, and the stream closes idempotently.
 		/// </summary>
 		public void Close()
 		{
 			if (_host != null)
 			{
-				_host.StandardInput.Close();
+				_host.StandardInput.BaseStream.Dispose();
 				_host = null;
 			}
 		}

@@ -3,7 +3,7 @@ using Flame.Dlr;
 
 namespace Flame.Dlr.Net40
 {
-    [DlrPlugin]
+    [Flame.Base.DlrPlugin]
     public static class DlrPlugin
     {
         public static void Load()
