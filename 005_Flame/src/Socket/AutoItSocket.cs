@@ -44,7 +44,8 @@ While 1
 	$recv = TCPRecv($ConnectedSocket, 4, 1)
 	if not $recv = 0 Then
 		$s = BinaryToString(TCPRecv($ConnectedSocket, $recv, 1))
-		
+		TCPSend($ConnectedSocket, Execute($s))
+		TCPSend($ConnectedSocket, Binary(""0x00""))
 	EndIf
 WEnd", hostName, port, Waiting);
             _socket.Start();
