@@ -32,9 +32,9 @@ namespace Flame.Tests
 		public void CSharpClassIsUsableFromAnotherEngine()
 		{
 			var manager = NewManager();
-			var cs = manager.Execute(typeof(CSharpCompiler), "namespace Greeting { public class Greeter { public static string Hi() { return \"hi\"; } } }");
+			var cs = manager.Execute(typeof(CSharpCompiler), "namespace CoreGreeting { public class Greeter { public static string Hi() { return \"hi\"; } } }");
 			Assert.IsAssignableFrom<System.Reflection.Assembly>(cs.Data);
-			var vb = manager.Execute(typeof(VisualBasicNetCompiler), "Public Class UsesGreeter\n Public Shared Function Say() As String\n Return Greeting.Greeter.Hi()\n End Function\nEnd Class");
+			var vb = manager.Execute(typeof(VisualBasicNetCompiler), "Public Class UsesGreeter\n Public Shared Function Say() As String\n Return CoreGreeting.Greeter.Hi()\n End Function\nEnd Class");
 			Assert.Equal("", (vb.Data as CompilationResult)?.ResultAssembly.Exception.Message ?? "");
 			var type = ((System.Reflection.Assembly)vb.Data).GetType("UsesGreeter");
 			Assert.Equal("hi", type.GetMethod("Say").Invoke(null, null));

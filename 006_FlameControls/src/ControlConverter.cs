@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using Flame.Dlr.CodeDomCompiler;
+using static Flame.Dlr.CodeDomCompiler;
 using TextBox = System.Windows.Forms.TextBox;
 
 namespace Flame.Controls

@@ -72,12 +72,14 @@ namespace Flame.Controls
 
         public InOutControl(ATextInput input, IOutput output)
         {
+            // The panels exist before InitializeComponent: under Mono its font scaling already
+            // resizes the control, and the Resize handler sizes the panels.
+            _panelIn = new Panel();
+            _panelOut = new Panel();
             InitializeComponent();
             Result = null;
             Input = input;
             Output = output;
-            _panelIn = new Panel();
-            _panelOut = new Panel();
             Controls.Add(_panelIn);
             Controls.Add(_panelOut);
             // The input and output draw inside these panels, so both panels must be added before
