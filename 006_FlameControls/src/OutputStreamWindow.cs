@@ -14,6 +14,9 @@ namespace Flame.Controls
         public OutputStreamWindow(Manager compilerManager)
         {
             InitializeComponent();
+            // The box's handle is made now, as Invoke needs it, although the window may never be
+            // shown.
+            var handle = text.Handle;
             compilerManager.OnOutput += compilerManager_OnOutput;
             compilerManager.OnError += compilerManager_OnError;
             compilerManager.OnInput += compilerManager_OnInput;

@@ -69,6 +69,10 @@ namespace Flame.Controls
 
         public void CloseTab()
         {
+            // Under Mono, removing the last page while a control in it has focus moves focus to a
+            // tab control that has no page yet still selects index 0, which throws; the tab
+            // control takes focus first.
+            _tabcontrol.Focus();
             _tabcontrol.TabPages.Remove(_tabcontrol.SelectedTab);
         }
 
@@ -138,6 +142,8 @@ namespace Flame.Controls
                 res = loader.AskForClose();
                 if (res)
                 {
+                    // As in CloseTab, the tab control takes focus before a page goes.
+                    _tabcontrol.Focus();
                     _tabcontrol.Controls.Remove(loader);
                 }
                 // After a removal the tab control selects another page, so the next pass prompts
