@@ -21,7 +21,7 @@ namespace ScintillaNET
 		public CallTip CallTip { get; private set; }
 		public Caret Caret { get; private set; }
 		public Selection Selection { get; private set; }
-		public Lines Lines { get; private set; }
+		public new Lines Lines { get; private set; }
 		public Folding Folding { get; private set; }
 		public Margins Margins { get; private set; }
 		public ConfigurationManager ConfigurationManager { get; private set; }
