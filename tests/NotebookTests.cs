@@ -101,7 +101,7 @@ namespace Flame.Tests
 			var path = Path.GetTempFileName();
 			var tab = new ScripterLoaderControl(Creator(), "IronPython");
 			Shown(new TabControl()).TabPages.Add(tab);
-			tab.ScripterControl.Cells = Cells("#!flame/0/----|----IronPython;a|x = 1|-- not a separator|----CSharp|class A {}");
+			tab.ScripterControl.Cells = Cells("#!flame/0/----|----IronPython;a|loaded = 6 * 7|--loaded|----CSharp|class A {}");
 			tab.ScripterControl.SaveState();
 			Assert.False(tab.HasStateChanged);
 			InOuts(tab.ScripterControl)[1].InputText = "class B {}";
@@ -114,7 +114,9 @@ namespace Flame.Tests
 			Shown(new TabControl()).TabPages.Add(other);
 			other.LoadFile(path);
 			Assert.Equal(path, other.DocPath);
-			Assert.Equal("IronPythonExec;a:x = 1\n-- not a separator|CSharpCompiler:class B {}".Replace("\n", Environment.NewLine), Text(other.ScripterControl.Cells));
+			Assert.Equal("IronPythonExec;a:loaded = 6 * 7\n--loaded|CSharpCompiler:class B {}".Replace("\n", Environment.NewLine), Text(other.ScripterControl.Cells));
+			// The auto-start cell ran once, when the file was loaded into the shown tab.
+			Assert.Equal("42", Output(Assert.Single(other.ScripterControl.CalledCells)).Single().Text);
 			Assert.False(other.HasStateChanged);
 			File.Delete(path);
 		}

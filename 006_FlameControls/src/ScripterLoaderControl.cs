@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Flame.Dlr;
 
@@ -40,6 +41,15 @@ namespace Flame.Controls
         public void LoadFile(string path)
         {
             ScripterControl.Cells = CellManager.FromText(File.ReadAllLines(path));
+            // A shown tab has already had its Load, which runs the auto-start cells, so they run
+            // here, in display order (the Cells setter adds them in that order).
+            if (ScripterControl.Created)
+            {
+                foreach (InOutControl cell in ScripterControl.Controls.Cast<InOutControl>().ToList())
+                    if (cell.InputAutoStart)
+                        cell.CompileInput();
+                ScripterControl.RefreshChilds();
+            }
             ScripterControl.SaveState();
             setPath(path);
         }
