@@ -2,7 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
+using System.Threading.Tasks;
 using Bend.Util;
 using Flame.Socket;
 using Xunit;
@@ -41,36 +41,18 @@ namespace Flame.Tests
 		}
 
 		[Fact]
-		public void TcpServerSendsByLengthAndReadsUpToZero()
+		public void AutoItSocketRunsScriptsInTheStandInAndCloses()
 		{
 			var free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
 
-			var server = new TcpServer_("127.0.0.1", port);
-			TcpServer_.MessageEventArgs received = null;
-			var done = new ManualResetEvent(false);
-			server.OnMessage += (s, e) => { received = e; done.Set(); };
-			server.Start();
-			while (server.StatusServer != StatusServer.WaitingForClient)
-				Thread.Sleep(10);
-			using (var client = new TcpClient("127.0.0.1", port))
-			{
-				server.Send(new TcpServer_.Message { Id = 7, Script = "1 + 1" });
-				var stream = client.GetStream();
-				var length = new byte[4];
-				stream.Read(length, 0, 4);
-				var script = new byte[BitConverter.ToInt32(length, 0)];
-				for (int n = 0; n < script.Length; n += stream.Read(script, n, script.Length - n)) { }
-				Assert.Equal("1 + 1", Encoding.ASCII.GetString(script));
-				byte[] reply = Encoding.ASCII.GetBytes("2\0");
-				stream.Write(reply, 0, reply.Length);
-				Assert.True(done.WaitOne(10000));
-			}
-			server.Close();
-			Assert.Equal(7, received.Message.Id);
-			Assert.Equal("2", received.Result.Data);
+			// stubs/AutoIt3 is found on PATH, as the README's test command sets it.
+			var autoit = new AutoItSocket("AutoIt3", "127.0.0.1", port);
+			Assert.Equal("7", autoit.Execute("1 + 2 * 3"));
+			Assert.Equal("2.5", autoit.Execute("(2 ^ 3 + 2) / 4"));
+			Assert.True(Task.Run(() => autoit.Close()).Wait(10000));
 		}
 	}
 }

@@ -30,6 +30,7 @@ Func l($s)
 EndFunc  
 Func x()
 	TCPSend($ConnectedSocket, ""00"")
+	TCPSend($ConnectedSocket, Binary(""0x00""))
 	Exit
 EndFunc 
 Func get($name)
@@ -58,7 +59,8 @@ WEnd", hostName, port, Waiting);
 
         public void Close()
         {
-            // Sends x() so the interpreter exits before the server side closes.
+            // Sends x(), which answers "00" and a zero byte, so the interpreter exits before the
+            // server side closes.
             Execute("x()");
             _socket.Close();
         }
