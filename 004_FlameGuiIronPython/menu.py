@@ -3,6 +3,8 @@ import clr
 clr.AddReference("System.Windows.Forms")
 from System.Windows.Forms import MenuStrip, ToolStripMenuItem, Keys, Label, DockStyle
 from System.Drawing import Font
+clr.AddReference("Flame.Dlr")
+from Flame.Dlr import NoneExec
 
 form = flame.ScripterControlForm
 tabs = flame.ScripterTabbedControl
@@ -53,7 +55,8 @@ add(cell_menu, "Remove", lambda: scripter().RemoveCell(), Keys.Control | Keys.De
 add(cell_menu, "Auto-start", toggle_auto_start)
 
 language_menu = ToolStripMenuItem("Language")
-for language in list(flame.Settings.ManagerSettings.ExecsType) + list(flame.Settings.ManagerSettings.CompilersType):
+# NoneExec (a plain text cell) first: ManagerHelper leaves it out of the settings' engines.
+for language in [clr.GetClrType(NoneExec)] + list(flame.Settings.ManagerSettings.ExecsType) + list(flame.Settings.ManagerSettings.CompilersType):
     add(language_menu, language.Name, lambda language=language: set_language(language))
 
 menu.Items.Add(file_menu)

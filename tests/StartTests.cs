@@ -30,6 +30,7 @@ namespace Flame.Tests
 				var menus = form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().ToDictionary(i => i.Text);
 				Assert.Equal(new[] { "File", "Cell", "Language" }, menus.Keys);
 				var languages = menus["Language"].DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToList();
+				Assert.Equal(typeof(NoneExec).Name, languages[0]);
 				foreach (var name in new[] { "IronPython", "IronRuby", "PowerShell", "js", "CSharp", "VisualBasicNetCompiler" })
 					Assert.Contains(Languages.Get(name).Name, languages);
 
