@@ -179,11 +179,8 @@ namespace Flame.Controls
 				// loading, and the ones marked auto-start are compiled in display order.
 				if (this.Controls.Count == 0)
 					_addNewInOut ();
-				else {
-					for (int a = 0; a < _childMap.Count; a++)
-						if (((InOutControl)this.Controls [_childMap [a]]).InputAutoStart)
-							((InOutControl)this.Controls [_childMap [a]]).CompileInput ();
-				}
+				else
+					CompileAutoStartCells ();
 
 				// put the input focus to the 0 InOutControl
 				if (_indexStartingfocused > -1)
@@ -195,6 +192,16 @@ namespace Flame.Controls
 				// and so stops.
 				this.SizeChanged += (_s, _e) => RefreshChilds ();
 			}
+		}
+
+		/// <summary>
+		/// Compiles the cells marked auto-start, in display order.
+		/// </summary>
+		internal void CompileAutoStartCells ()
+		{
+			for (int a = 0; a < _childMap.Count; a++)
+				if (((InOutControl)this.Controls [_childMap [a]]).InputAutoStart)
+					((InOutControl)this.Controls [_childMap [a]]).CompileInput ();
 		}
 		#endregion
 		#region RefreshChilds

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using Flame.Dlr;
 
@@ -41,13 +40,10 @@ namespace Flame.Controls
         public void LoadFile(string path)
         {
             ScripterControl.Cells = CellManager.FromText(File.ReadAllLines(path));
-            // A shown tab has already had its Load, which runs the auto-start cells, so they run
-            // here, in display order (the Cells setter adds them in that order).
+            // A shown tab has already had its Load, which runs the auto-start cells, so they run here.
             if (ScripterControl.Created)
             {
-                foreach (InOutControl cell in ScripterControl.Controls.Cast<InOutControl>().ToList())
-                    if (cell.InputAutoStart)
-                        cell.CompileInput();
+                ScripterControl.CompileAutoStartCells();
                 ScripterControl.RefreshChilds();
             }
             ScripterControl.SaveState();
