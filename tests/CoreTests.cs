@@ -56,6 +56,7 @@ namespace Flame.Tests
 			{
 				new ScriptBrute { Header = "IronPython;a", Code = "x = 1\n-- not a separator\nprint(x)".Replace("\n", Environment.NewLine) },
 				new ScriptBrute { Header = "CSharp", Code = "" },
+				new ScriptBrute { Header = "none", Code = "------ first line" },
 				new ScriptBrute { Header = "none", Code = "last" },
 			};
 			string text = CellManager.ToText(cells);

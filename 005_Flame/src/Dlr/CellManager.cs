@@ -23,16 +23,16 @@ namespace Flame.Dlr
 			StringBuilder sb = new StringBuilder();
 			string separator = new string(SpecialChar, 1);
 
-			// Grows the separator until no cell contains a newline followed by it, then adds one
-			// more dash, so it is always at least "--". If some code holds a line starting "--"
-			// but none "---", the result is "----".
+			// Grows the separator until no line of any cell, its first line included, starts with
+			// it, then adds one more dash, so it is always at least "--". If some code holds a line
+			// starting "--" but none "---", the result is "----".
 			bool isIn = true;
 			while (isIn)
 			{
 				isIn = false;
 				foreach (var cell in scripts)
 				{
-					isIn = cell.Code.Contains(Environment.NewLine + separator);
+					isIn = (Environment.NewLine + cell.Code).Contains(Environment.NewLine + separator);
 					if (isIn)
 						break;
 				}
