@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Bend.Util;
 using Flame.Socket;
@@ -40,19 +41,54 @@ namespace Flame.Tests
 			}
 		}
 
-		[Fact]
-		public void AutoItSocketRunsScriptsInTheStandInAndCloses()
+		static int FreePort()
 		{
 			var free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
 			int port = ((IPEndPoint)free.LocalEndpoint).Port;
 			free.Stop();
+			return port;
+		}
 
+		[Fact]
+		public void AutoItSocketRunsScriptsInTheStandInAndCloses()
+		{
+			int port = FreePort();
 			// stubs/AutoIt3 is found on PATH, as the README's test command sets it.
 			var autoit = new AutoItSocket("AutoIt3", "127.0.0.1", port);
 			Assert.Equal("7", autoit.Execute("1 + 2 * 3"));
 			Assert.Equal("2.5", autoit.Execute("(2 ^ 3 + 2) / 4"));
+			// The port is taken by the first socket's listener: the second fails instead of waiting.
+			var second = Task.Run(() => new AutoItSocket("AutoIt3", "127.0.0.1", port));
+			Assert.IsType<FlameException>(Assert.Throws<AggregateException>(() => second.Wait(10000)).InnerException);
 			Assert.True(Task.Run(() => autoit.Close()).Wait(10000));
+
+			// x() ends the interpreter; the next script fails instead of waiting for an answer.
+			autoit = new AutoItSocket("AutoIt3", "127.0.0.1", FreePort());
+			Assert.Equal("00", autoit.Execute("x()"));
+			var after = Task.Run(() => autoit.Execute("1 + 1"));
+			Assert.IsType<FlameException>(Assert.Throws<AggregateException>(() => after.Wait(10000)).InnerException);
+		}
+
+		[Fact]
+		public void TcpServerEndsWhenTheClientClosesBeforeTheZeroByte()
+		{
+			int port = FreePort();
+			var server = new TcpServer_("127.0.0.1", port);
+			var ended = new ManualResetEventSlim();
+			server.OnEnd += (s, e) => { if (e.Message != null) ended.Set(); };
+			server.Start();
+			while (server.StatusServer != StatusServer.WaitingForClient) { }
+			using (var client = new TcpClient("127.0.0.1", port))
+			{
+				server.Send(new TcpServer_.Message { Id = 1, Script = "1 + 1" });
+				var sent = new byte[9];
+				for (int read = 0; read < sent.Length; )
+					read += client.GetStream().Read(sent, read, sent.Length - read);
+				client.GetStream().Write(new byte[] { (byte)'2' }, 0, 1);
+			}
+			Assert.True(ended.Wait(10000));
+			Assert.Equal(StatusServer.ConnectionClientClosing, server.StatusServer);
 		}
 	}
 }

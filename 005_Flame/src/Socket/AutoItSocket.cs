@@ -6,7 +6,7 @@ namespace Flame.Socket
 {
     public class AutoItSocket
     {
-        private string _result;
+        private volatile string _result;
         private int id = 0;
         private AutoIt _autoit;
         private TcpServer_ _socket;
@@ -50,8 +50,11 @@ While 1
 	EndIf
 WEnd", hostName, port, Waiting);
             _socket.Start();
-            // Busy-waits until the listener thread is ready to accept a client.
-            while (_socket.StatusServer != StatusServer.WaitingForClient) { }
+            // Busy-waits until the listener thread is ready to accept a client, or has failed to
+            // start, for example on a port already in use.
+            while (_socket.StatusServer != StatusServer.WaitingForClient && _socket.StatusServer != StatusServer.ConnectionClientClosing) { }
+            if (_socket.StatusServer == StatusServer.ConnectionClientClosing)
+                throw new FlameException("Cannot listen on " + hostName + ":" + port);
             _autoit.Start(sc);
             // Busy-waits until the interpreter connects; this hangs if it never does.
             while (_socket.StatusServer == StatusServer.WaitingForClient) { }
@@ -69,17 +72,20 @@ WEnd", hostName, port, Waiting);
         {
             _result = null;
             id ++;
-            // A handler is added on every call and never removed, so handlers pile up.
+            // The handler is added for this call and removed once it has its answer.
             _socket.OnMessage += _socket_OnMessage;
             _socket.Send(new TcpServer_.Message() { Id = id, Script = script }); 
-            // Spins until a reply with a matching id arrives; there is no timeout.
-            while (_result == null) { }
+            // Spins until a reply with a matching id arrives, or the connection has ended.
+            while (_result == null && _socket.StatusServer != StatusServer.ConnectionClientClosing) { }
+            _socket.OnMessage -= _socket_OnMessage;
+            if (_result == null)
+                throw new FlameException("The connection to AutoIt has ended");
             return _result;
         }
 
         void _socket_OnMessage(object sender, TcpServer_.MessageEventArgs e)
         {
-            // Ignores replies to earlier requests, which can be delivered again by old handlers.
+            // Ignores replies to earlier requests.
             if (e.Message.Id == id)
             {
                 _result = e.Result.Data;

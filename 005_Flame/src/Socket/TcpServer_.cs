@@ -11,9 +11,11 @@ namespace Flame.Socket
     public class TcpServer_
     {
         /// <summary>
-        /// Written from the listener thread and read from other threads without any lock.
+        /// Written from the listener thread and read from other threads; volatile, so each read
+        /// sees the last write.
         /// </summary>
-        public StatusServer StatusServer { get; private set; }
+        public StatusServer StatusServer { get { return _statusServer; } private set { _statusServer = value; } }
+        private volatile StatusServer _statusServer;
         private const int _BufferSize = 100;
         private Thread _thread;
         private System.Net.Sockets.Socket _socket;
@@ -54,12 +56,13 @@ namespace Flame.Socket
                         // Handles one client only; after it closes, the thread ends.
                         while (StatusServer != Socket.StatusServer.ConnectionClientClosing)
                         {
-                            // The queue is read here and filled by Send from other threads with no
-                            // lock.
+                            // The queue is read here and filled by Send from other threads, both
+                            // under its lock.
                             if (_tobesend.Count > 0)
                             {
                                 StatusServer = Socket.StatusServer.Sending;
-                                Message message = _tobesend.Dequeue();
+                                Message message;
+                                lock (_tobesend) message = _tobesend.Dequeue();
                                 try
                                 {
                                     // 4-byte length prefix in machine byte order, matching the
@@ -79,6 +82,10 @@ namespace Flame.Socket
                                         // Blocks until data arrives; Close interrupts the thread
                                         // and closes the socket to end it.
                                         int k = _socket.Receive(bytes);
+                                        // Zero bytes means the client has closed the connection
+                                        // before the zero byte.
+                                        if (k == 0)
+                                            throw new SocketException((int)SocketError.ConnectionReset);
                                         for (int i = 0; i < k; i++)
                                         {
                                             // A zero byte ends the reply; bytes after it in the
@@ -110,8 +117,8 @@ namespace Flame.Socket
                                 }
                                 catch (Exception ex)
                                 {
-                                    // The socket and listener close here, but the outer loop keeps
-                                    // going until ConnectionClientClosing.
+                                    // The socket and listener close here, and the outer loop ends.
+                                    StatusServer = Socket.StatusServer.ConnectionClientClosing;
                                     exit(message, new Result() { Data = ex.Message });
                                 }
                             }
@@ -123,6 +130,9 @@ namespace Flame.Socket
                     {
                         Result result = new Result();
                         result.Data = ex.Message;
+                        // Also when the listener could not start, so callers waiting on the status
+                        // stop.
+                        StatusServer = Socket.StatusServer.ConnectionClientClosing;
                         exit(null, result);
                     }
 
@@ -143,7 +153,7 @@ namespace Flame.Socket
         private TcpListener _myListener;
         public void Send(Message message)
         {
-            _tobesend.Enqueue(message);
+            lock (_tobesend) _tobesend.Enqueue(message);
         }
 
         /// <summary>
