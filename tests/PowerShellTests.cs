@@ -28,7 +28,9 @@ namespace Flame.Tests
 		[Fact]
 		public void FailingScriptGivesAnException()
 		{
-			Assert.Contains("boom", Assert.IsAssignableFrom<Exception>(new PowerShellExec().Execute("throw 'boom'").Data).Message);
+			var powershell = new PowerShellExec();
+			Assert.Contains("boom", Assert.IsAssignableFrom<Exception>(powershell.Execute("throw 'boom'").Data).Message);
+			Assert.False(powershell.AddAssembly(new AssemblyWrapper("no_such_assembly.dll")).Loaded);
 		}
 	}
 }

@@ -120,8 +120,9 @@ namespace Flame.Dlr
             try
             {
                 // Single quotes are doubled because the path sits in a single-quoted PowerShell
-                // string; a null location becomes an empty path.
-                Execute("Add-Type -Path '" + (assembly.Location ?? string.Empty).Replace("'", "''") + "'");
+                // string; a null location becomes an empty path. A failed load comes back as the
+                // result's data.
+                exception = Execute("Add-Type -Path '" + (assembly.Location ?? string.Empty).Replace("'", "''") + "'").Data as Exception;
             }
             catch (Exception ex)
             {
