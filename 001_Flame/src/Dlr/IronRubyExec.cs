@@ -36,9 +36,16 @@ namespace Flame.Dlr
             Result r;
             if (assembly.FullName != null)
             {
-                // Loading by full name is tried first; only an Exception result falls back to
-                // requiring the file path.
-                r = Execute("load_assembly '" + assembly.FullName + "'");
+                // Loading by full name is tried first; a failure, thrown or as an Exception result,
+                // falls back to requiring the file path.
+                try
+                {
+                    r = Execute("load_assembly '" + assembly.FullName + "'");
+                }
+                catch (System.Exception ex)
+                {
+                    r = new Result { Data = ex };
+                }
                 if (r.Data is System.Exception)
                 {
                     r = Execute("require '" + assembly.Location + "'");

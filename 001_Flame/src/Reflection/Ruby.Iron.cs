@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Linq;
 
 namespace Flame.Reflection
 {
@@ -31,8 +33,8 @@ namespace Flame.Reflection
         protected override string[] ClassTypeFromName_More(string word)
         {
             // Methods inherited from Object are subtracted so only the object's own members are
-            // listed.
-            return (string[])_compiler.Execute("eval( '(" + word + ").methods - Object.instance_methods')").Data;
+            // listed. The engine answers a Ruby array of symbols, each named by its ToString.
+            return ((IEnumerable)_compiler.Execute("eval( '(" + word + ").methods - Object.instance_methods')").Data).Cast<object>().Select(m => m.ToString()).ToArray();
         }
 
         /// <summary>
