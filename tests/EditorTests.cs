@@ -75,6 +75,9 @@ namespace Flame.Tests
 			input.OnCompile += (s, e) => result = e.CompilerResult;
 			Press(editor, Keys.Shift | Keys.Enter);
 			Assert.Equal(42, result.Data);
+
+			input.Language = typeof(PowerShellExec);
+			Assert.Equal("Powershell", editor.ConfigurationManager.Language);
 		}
 
 		[Fact]

@@ -100,7 +100,7 @@ namespace Flame.Scintilla
                         _scintilla.ConfigurationManager.Language = "Ruby";
                         _scintilla.Indentation.SmartIndentType = SmartIndent.CPP;
                         break;
-                    case "PowershellExec":
+                    case "PowerShellExec":
                         _scintilla.ConfigurationManager.Language = "Powershell";
                         _scintilla.Indentation.SmartIndentType = SmartIndent.CPP;
                         break;
