@@ -93,6 +93,10 @@ namespace Flame.Tests
 			scripter.AddNewCellAfter(cells[2]);
 			Assert.Equal(count + 1, scripter.Cells.Count());
 			Assert.Equal("", scripter.Cells.ElementAt(3).Code);
+
+			scripter.Cells = Cells("--none|a|--none|b");
+			scripter.RemoveCell(InOuts(scripter)[1]);
+			Assert.Equal("a", order());
 		}
 
 		[Fact]

@@ -329,8 +329,10 @@ namespace Flame.Controls
 			int x = _findControlIndex (inOutControl);
 			if (x > -1) {
 				_remove (x);
-				// After removal, position x holds the cell that followed the removed one.
-				this.Controls [_childMap [x]].Focus ();
+				// After removal, position x holds the cell that followed the removed one; after the
+				// last cell, the focus goes to the one before it.
+				if (_childMap.Count > 0)
+					this.Controls [_childMap [Math.Min (x, _childMap.Count - 1)]].Focus ();
 			}
 			RefreshChilds ();
 
