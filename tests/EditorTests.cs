@@ -71,6 +71,8 @@ namespace Flame.Tests
 		{
 			ScintillaNET.Scintilla editor;
 			var input = Cell("6 * 7", out editor);
+			// The editor ends at the cell's right edge, right of the 50-pixel info panel.
+			Assert.Equal(input.Control.Width, editor.Right);
 			Result result = null;
 			input.OnCompile += (s, e) => result = e.CompilerResult;
 			Press(editor, Keys.Shift | Keys.Enter);
@@ -78,6 +80,13 @@ namespace Flame.Tests
 
 			input.Language = typeof(PowerShellExec);
 			Assert.Equal("Powershell", editor.ConfigurationManager.Language);
+
+			// An editor with no subscriber to its events runs and moves as well.
+			var bare = new ScintillaNETInput(manager);
+			bare.Text = "1 + 1";
+			Press(bare.Control, Keys.Shift | Keys.Enter);
+			Press(bare.Control, Keys.Up);
+			Press(bare.Control, Keys.Down);
 		}
 
 		[Fact]

@@ -54,7 +54,7 @@ namespace Flame.Controls
             // Resize requests are raised only while the control holds text.
             Control.TextChanged += (sender, e) =>
                 {
-                    if (Control.Text != "")
+                    if (Control.Text != "" && OnResizeHeight != null)
                         OnResizeHeight(sender, e);
                 };
             Control.MouseWheel += (object sender, MouseEventArgs e) =>
@@ -89,9 +89,12 @@ namespace Flame.Controls
                         // Runs the whole text, then hands focus to the next input.
                         Compile();
                         e.SuppressKeyPress = true;
-                        AskForFocusToNext(sender, e);
-                        OnMoveCaretOnScreen(sender, e);
-                        OnResizeHeight(sender, e);
+                        if (AskForFocusToNext != null)
+                            AskForFocusToNext(sender, e);
+                        if (OnMoveCaretOnScreen != null)
+                            OnMoveCaretOnScreen(sender, e);
+                        if (OnResizeHeight != null)
+                            OnResizeHeight(sender, e);
                     }
                     #endregion
                     #region + ALT + UP-DOWN-PAGEUP-PAGEDOWN Move Caret on Screen
@@ -143,7 +146,8 @@ namespace Flame.Controls
                                 // caret_LineNumber is zero-based, so Up on the first line hands
                                 // focus to the previous input.
                                 if (caret_LineNumber == 0)//если первая строчка, то переводим в другой
-                                    AskForFocusToPrevious(sender, e);
+                                    if (AskForFocusToPrevious != null)
+                                        AskForFocusToPrevious(sender, e);
                             }
                         }
                         else
@@ -171,7 +175,8 @@ namespace Flame.Controls
                                 // The last line is lines_Count - 1; Down there hands focus to the
                                 // next input.
                                 if (caret_LineNumber == lines_Count - 1)//если последняя строчка, то переводим в другой
-                                    AskForFocusToNext(sender, e);
+                                    if (AskForFocusToNext != null)
+                                        AskForFocusToNext(sender, e);
                             }
                         }
                         // Raised after any plain Up or Down that neither the call tip nor the
@@ -220,7 +225,9 @@ namespace Flame.Controls
         /// </summary>
         public virtual void Compile()
         {
-            OnCompile(this, new CompilerResultEventArgs(Flame.Dlr.ManagerHelper.Execute(_compilers, this.Language, this.Text)));
+            var result = new CompilerResultEventArgs(Flame.Dlr.ManagerHelper.Execute(_compilers, this.Language, this.Text));
+            if (OnCompile != null)
+                OnCompile(this, result);
         }
 
         /// <summary>

@@ -92,11 +92,11 @@ namespace Flame.Controls
                 if (MouseWheelFromChilds != null) MouseWheelFromChilds(s, e);
             };
 
-            // Registered before the sizing below, so that sizing also copies the inner control's
-            // size onto the outer panel.
+            // Registered before the sizing below, so that sizing also sets the outer panel to the
+            // inner control's size plus the info panel's width.
             this._textInput.Control.Resize += (s, e) =>
             {
-                _panel.Size = _textInput.Control.Size;
+                _panel.Size = new Size(_textInput.Control.Width + infoPanelWidth, _textInput.Control.Height);
             };
 
             // Some Size arrangements:
@@ -113,14 +113,13 @@ namespace Flame.Controls
             this.InfoPanel.Location = new Point(0, 0);
             this.InfoPanel.Size = new Size(infoPanelWidth, _textInput.Control.Height);
             this.InfoPanel.Anchor = 
-                AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+                AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
             this._panel.Controls.Add(this.InfoPanel);
             this.InfoPanel.Controls.Clear();
             this.InfoPanel.Resize += (s, e) =>
             {
-                // Any resize of the info panel resets its height to the editor's height plus 100.
-                // For example, a 300-pixel editor gives a 400-pixel info panel.
-                InfoPanel.Height = _textInput.Control.Height + 100;
+                // Any resize of the info panel resets its height to the editor's height.
+                InfoPanel.Height = _textInput.Control.Height;
             };
         }
         
