@@ -16,9 +16,8 @@ namespace Flame.Controls
         public void Start(Action a)
         {
             Stop();
-            // The thread is created but never started here, so only a later Start call on it would
-            // run the action.
             _thread = new Thread(()=> { a(); });
+            _thread.Start();
         }
 
         public void Stop()

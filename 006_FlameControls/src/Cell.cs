@@ -61,8 +61,8 @@ namespace Flame.Controls
 
         public override int GetHashCode()
         {
-            // Equal cells can hash differently, since the hash ignores the loose matching rules.
-            return base.GetHashCode();
+            // Only Auto must always match, so only Auto goes into the hash.
+            return Auto.GetHashCode();
         }
     }
 }

@@ -85,7 +85,8 @@ namespace Flame.Controls
             rtb.Text = text;
             // Sets the width from the measured text and then replaces the height on the next line,
             // because word wrap is off and the width must fit the longest line.
-            rtb.Size = measureDisplayString(rtb.CreateGraphics(), rtb.Text, rtb.Font);
+            using (Graphics graphics = rtb.CreateGraphics())
+                rtb.Size = measureDisplayString(graphics, rtb.Text, rtb.Font);
             // Each line takes the font height plus one pixel, plus 12 pixels of margin; for
             // example, 3 lines at font height 13 give 14 * 3 + 12 = 54.
             rtb.Height = (rtb.Font.Height + 1)*rtb.Lines.Length + 2 + 5 + 5;

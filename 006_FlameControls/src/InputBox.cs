@@ -54,6 +54,7 @@ namespace Flame.Controls
 			// The text is copied back whatever the result, so callers must check for
 			// DialogResult.OK before trusting value.
 			value = textBox.Text;
+			form.Dispose();
 			return dialogResult;
 		}
 	}

@@ -22,9 +22,10 @@ namespace Flame.Dlr
 
         public void ClearScope(ScopeParameters scopeParameters)
         {
-            // Only the tracked list is cleared here. Host types and objects already added to the
-            // engine remain visible to scripts.
+            // A new engine drops the host types, objects and globals added to the old one.
             _assemblies.Clear();
+            _engine.Dispose();
+            _engine = new V8ScriptEngine();
             scopeParameters.Apply(this);
         }
 
