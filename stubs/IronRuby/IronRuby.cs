@@ -1,7 +1,7 @@
 // Stand-in for IronRuby, which no package registry serves: a small DLR language whose engine keeps
 // one process of Debian's `ruby` and hands it each piece of code. Names defined by one Execute are
 // seen by the next; what the code prints goes to the runtime's output; the last value comes back
-// as the nearest .NET value; a Ruby error is thrown as an exception. Only what 001_Flame uses.
+// as the nearest .NET value; a Ruby error is thrown as an exception. Only what Flame.Dlr.Iron uses.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 // Stand-in for ScintillaNET, a Win32 editor control that is not served and whose native part does
-// not run on Linux: a multiline Windows Forms text box with only the members 002_Flame calls. The
+// not run on Linux: a multiline Windows Forms text box with only the members Flame.Scintilla calls. The
 // completion list is a real popup list and the call tip a real label; caret, lines and selection
 // read the text box. Settings that only style Scintilla (folding, margins, lexer, indentation,
 // scrolling, wrapping) are kept as values.

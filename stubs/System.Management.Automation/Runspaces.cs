@@ -1,5 +1,5 @@
 // Stand-in for System.Management.Automation, which is served only for .NET and not for Mono: the
-// members 003_FlameDlr calls, handing each script on to real PowerShell in a small .NET program
+// members Flame.Dlr.Powershell calls, handing each script on to real PowerShell in a small .NET program
 // (Host/, run by dotnet from PowerShellHost/ beside this DLL) that keeps one runspace alive per
 // Runspace here. Output objects come back as their text; a failing script makes Invoke throw.
 using System.Collections.Generic;
