@@ -74,14 +74,14 @@ namespace Flame.Tests
 		public void TcpServerEndsWhenTheClientClosesBeforeTheZeroByte()
 		{
 			int port = FreePort();
-			var server = new TcpServer_("127.0.0.1", port);
+			var server = new TcpServer("127.0.0.1", port);
 			var ended = new ManualResetEventSlim();
 			server.OnEnd += (s, e) => { if (e.Message != null) ended.Set(); };
 			server.Start();
 			while (server.StatusServer != StatusServer.WaitingForClient) { }
 			using (var client = new TcpClient("127.0.0.1", port))
 			{
-				server.Send(new TcpServer_.Message { Id = 1, Script = "1 + 1" });
+				server.Send(new TcpServer.Message { Id = 1, Script = "1 + 1" });
 				var sent = new byte[9];
 				for (int read = 0; read < sent.Length; )
 					read += client.GetStream().Read(sent, read, sent.Length - read);

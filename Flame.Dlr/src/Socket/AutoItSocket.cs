@@ -9,7 +9,7 @@ namespace Flame.Socket
         private volatile string _result;
         private int id = 0;
         private AutoIt _autoit;
-        private TcpServer_ _socket;
+        private TcpServer _socket;
         public const int Waiting = 100;
         /// <summary>
         /// Starts the listener before the interpreter so the generated script's TCPConnect has
@@ -18,7 +18,7 @@ namespace Flame.Socket
         public AutoItSocket(string exePath, string hostName = "127.0.0.1", int port = 8000)
         {
             _autoit = new AutoIt(exePath);
-            _socket = new TcpServer_(hostName, port, Waiting);
+            _socket = new TcpServer(hostName, port, Waiting);
             // The generated script uses {0} for the host, {1} for the port and {2} for the sleep
             // time in milliseconds.
             string sc = String.Format(@"
@@ -74,7 +74,7 @@ WEnd", hostName, port, Waiting);
             id ++;
             // The handler is added for this call and removed once it has its answer.
             _socket.OnMessage += _socket_OnMessage;
-            _socket.Send(new TcpServer_.Message() { Id = id, Script = script }); 
+            _socket.Send(new TcpServer.Message() { Id = id, Script = script }); 
             // Spins until a reply with a matching id arrives, or the connection has ended.
             while (_result == null && _socket.StatusServer != StatusServer.ConnectionClientClosing) { }
             _socket.OnMessage -= _socket_OnMessage;
@@ -83,7 +83,7 @@ WEnd", hostName, port, Waiting);
             return _result;
         }
 
-        void _socket_OnMessage(object sender, TcpServer_.MessageEventArgs e)
+        void _socket_OnMessage(object sender, TcpServer.MessageEventArgs e)
         {
             // Ignores replies to earlier requests.
             if (e.Message.Id == id)

@@ -8,7 +8,7 @@ using System.Threading;
 
 namespace Flame.Socket
 {
-    public class TcpServer_
+    public class TcpServer
     {
         /// <summary>
         /// Written from the listener thread and read from other threads; volatile, so each read
@@ -40,7 +40,7 @@ namespace Flame.Socket
         /// <summary>
         /// bufferSize is the size of each receive buffer, in bytes.
         /// </summary>
-        public TcpServer_(string hostName, int port, int bufferSize = _BufferSize)
+        public TcpServer(string hostName, int port, int bufferSize = _BufferSize)
         {
             StatusServer = Socket.StatusServer.None;
             _thread = new Thread(new ThreadStart(() =>
