@@ -18,7 +18,7 @@ namespace Flame.Socket
         public AutoItSocket(string exePath, string hostName = "127.0.0.1", int port = 8000)
         {
             _autoit = new AutoIt(exePath);
-            _socket = new TcpServer(hostName, port, Waiting);
+            _socket = new TcpServer(hostName, port);
             // The generated script uses {0} for the host, {1} for the port and {2} for the sleep
             // time in milliseconds.
             string sc = String.Format(@"
