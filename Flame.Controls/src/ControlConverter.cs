@@ -18,14 +18,14 @@ namespace Flame.Controls
         /// twice, which cancels the fixed padding MeasureString adds around any string, so only the
         /// advance width of the glyphs remains.
         /// </summary>
-        private static System.Drawing.Size _measureDisplayString(System.Drawing.Graphics graphics, string text, System.Drawing.Font font)
+        private static System.Drawing.Size measureDisplayLine(System.Drawing.Graphics graphics, string text, System.Drawing.Font font)
         {
-            SizeF size1 = graphics.MeasureString(text + text, font);
-            float num1 = graphics.MeasureString(text, font).Width;
-            float num2 = size1.Width - num1;
+            SizeF doubledSize = graphics.MeasureString(text + text, font);
+            float singleWidth = graphics.MeasureString(text, font).Width;
+            float width = doubledSize.Width - singleWidth;
             // For example, a doubled width of 50.6 and a single width of 30.2 give 20.4, floored
             // to 20, plus 1 and 2, for a width of 23.
-            return new System.Drawing.Size((int)Math.Floor((double)num2) + ControlConverter.IntraLineDistance + 2, (int)Math.Floor((double)size1.Height) + ControlConverter.IntraLineDistance + 2);
+            return new System.Drawing.Size((int)Math.Floor(width) + IntraLineDistance + 2, (int)Math.Floor(doubledSize.Height) + IntraLineDistance + 2);
         }
 
         private static System.Drawing.Size measureDisplayString(System.Drawing.Graphics graphics, string text, System.Drawing.Font font)
@@ -39,7 +39,7 @@ namespace Flame.Controls
             System.Drawing.Size textSize;
             foreach (string line in lines)
             {
-                textSize = _measureDisplayString(graphics, line, font);
+                textSize = measureDisplayLine(graphics, line, font);
 
                 if (maxWidth < textSize.Width)
                     maxWidth = textSize.Width;
@@ -57,7 +57,7 @@ namespace Flame.Controls
             return measureDisplayString(control.CreateGraphics(), text, font);
         }
 
-        private static System.Drawing.Size ___measureDisplayString(Graphics graphics, String text, Font font)
+        private static System.Drawing.Size measureDisplayStringByRanges(Graphics graphics, String text, Font font)
         {
             StringFormat format = new StringFormat();
             RectangleF rect = new RectangleF(0, 0, 1000, 1000);
