@@ -11,7 +11,7 @@ namespace Flame.Gui.IronPython
     {
         private static void exec(IExecutable e, string path)
         {
-            dynamic executeResult = e.Execute(File.ReadAllText(path));
+            Result executeResult = e.Execute(File.ReadAllText(path));
             // Throwing here stops the loop, so the remaining scripts never run.
             if (executeResult.Data is Exception)
                 throw executeResult.Data as Exception;

@@ -130,7 +130,7 @@ namespace Flame.Controls
                                     newIndex = (uint)(ICallTip.IOverloadList.Count - 1);
                                 }
                                 else newIndex = (uint)(ICallTip.IOverloadList.CurrentIndex - 1);
-                                ICallTip.ShowOverload(-1, (uint)newIndex, -1, -1);
+                                ICallTip.ShowOverload(-1, newIndex, -1, -1);
                                 e.SuppressKeyPress = true;
                                 // Returning skips the caret-on-screen event, since only the shown
                                 // overload changed.
@@ -161,7 +161,7 @@ namespace Flame.Controls
                                 {
                                 }
                                 else newIndex = (uint)(ICallTip.IOverloadList.CurrentIndex + 1);
-                                ICallTip.ShowOverload(-1, (uint)newIndex, -1, -1);
+                                ICallTip.ShowOverload(-1, newIndex, -1, -1);
                                 e.SuppressKeyPress = true;
                                 return;
                             }

@@ -28,9 +28,9 @@ namespace Flame.Dlr
 			if (_messageCause == null)
 			{
 				// The failure is returned as Result data, never thrown.
-				return new Result { Data = new FlameException(_name.ToString() + " not available") };
+				return new Result { Data = new FlameException(_name + " not available") };
 			}
-			return new Result { Data = new FlameException(_name.ToString() + " not available" + Environment.NewLine + _messageCause) };
+			return new Result { Data = new FlameException(_name + " not available" + Environment.NewLine + _messageCause) };
 		}
 
 		public void AddVariable(Variable variable)
@@ -42,7 +42,7 @@ namespace Flame.Dlr
 		public ResultAssembly AddAssembly(AssemblyWrapper ainfo)
 		{
 			// Language reports ExceptionExec itself, not the unavailable language.
-			return new ResultAssembly { Exception = new FlameException(_name.ToString() + " not available"), Loaded =false, Language = GetType() };
+			return new ResultAssembly { Exception = new FlameException(_name + " not available"), Loaded =false, Language = GetType() };
 		}
 
 		public IIntellisense Intellisense

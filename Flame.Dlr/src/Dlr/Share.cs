@@ -33,6 +33,6 @@ namespace Flame.Dlr
         /// <summary>
         /// A snapshot copy, so later sets do not change the returned array.
         /// </summary>
-        public object[] keys { get { return _map.Keys.Select(x => x).ToArray(); } }
+        public object[] keys { get { return _map.Keys.ToArray(); } }
     }
 }

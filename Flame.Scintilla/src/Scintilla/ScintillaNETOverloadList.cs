@@ -6,8 +6,8 @@ using Flame.Controls.Common;
 namespace Flame.Scintilla
 {
     /// <summary>
-    /// Exposes ScintillaNET's overload list as IOverloadList by forwarding each call to it viewed
-    /// as a List of strings.
+    /// Exposes ScintillaNET's overload list, a List of strings, as IOverloadList by forwarding each
+    /// call to it.
     /// </summary>
     internal class ScintillaNETOverloadList : IOverloadList
     {
@@ -24,44 +24,42 @@ namespace Flame.Scintilla
 
         public IEnumerator<string> GetEnumerator()
         {
-            // Every member relies on the wrapped list being a List of strings; otherwise the cast
-            // yields null and the call throws.
-            return (_overloadList as List<string>).GetEnumerator();
+            return _overloadList.GetEnumerator();
         }
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (_overloadList as List<string>).GetEnumerator();
+            return _overloadList.GetEnumerator();
         }
 
         public void Add(string item)
         {
-            (_overloadList as List<string>).Add(item);
+            _overloadList.Add(item);
         }
 
         public void Clear()
         {
-            (_overloadList as List<string>).Clear();
+            _overloadList.Clear();
         }
 
         public bool Contains(string item)
         {
-            return (_overloadList as List<string>).Contains(item);
+            return _overloadList.Contains(item);
         }
 
         public void CopyTo(string[] array, int arrayIndex)
         {
-            (_overloadList as List<string>).CopyTo(array, arrayIndex);
+            _overloadList.CopyTo(array, arrayIndex);
         }
 
         public int Count
         {
-            get { return (_overloadList as List<string>).Count; }
+            get { return _overloadList.Count; }
         }
 
         public bool Remove(string item)
         {
-            return (_overloadList as List<string>).Remove(item);
+            return _overloadList.Remove(item);
         }
 
         /// <summary>
