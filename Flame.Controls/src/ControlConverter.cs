@@ -161,9 +161,7 @@ namespace Flame.Controls
 
         private static void fromOneControl(List<List<Control>> controls, Control c)
         {
-            var temp = new List<Control>();
-            temp.Add(c);
-            controls.Add(temp);
+            controls.Add(new List<Control> { c });
         }
 
         /// <summary>

@@ -12,23 +12,22 @@ namespace Flame.Controls
 		
 		public static VerticalPanelScroll MakeScrollable(IScrollable scrollable)
 		{
-			IScrollable _scripterControlChild = scrollable;
-			_scripterControlChild.Control.Anchor = (AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right;
-			_scripterControlChild.Control.Location = new Point(0, 0);
+			scrollable.Control.Anchor = (AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right;
+			scrollable.Control.Location = new Point(0, 0);
 			
 			var _panelVerticalPanelScroll = new VerticalPanelScroll(scrollable);
 			
-			_scripterControlChild.OnRefreshed += (s, _e) =>
+			scrollable.OnRefreshed += (s, _e) =>
 			{
 				_panelVerticalPanelScroll.CaretPosHasChanged();
 			};
 			
-			_scripterControlChild.MouseWheelFromChilds += (s, _e) =>
+			scrollable.MouseWheelFromChilds += (s, _e) =>
 			{
 				_panelVerticalPanelScroll.MoveScroll(_e.Delta);
 			};
 			
-			_scripterControlChild.OnMoveCaretOnScreen += (s, _e) =>
+			scrollable.OnMoveCaretOnScreen += (s, _e) =>
 			{
 				_panelVerticalPanelScroll.CaretPosHasChanged();
 			};

@@ -31,11 +31,9 @@ namespace Flame.Dlr
 
         public Result Execute(string text)
         {
-            var _res = new Result();
             // The last expression's value is returned as is. A script error propagates to the
             // caller.
-            _res.Data = _engine.Evaluate(text);
-            return _res;
+            return new Result { Data = _engine.Evaluate(text) };
         }
 
         public ResultAssembly AddAssembly(AssemblyWrapper res)

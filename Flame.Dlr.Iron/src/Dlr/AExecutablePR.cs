@@ -35,10 +35,8 @@ namespace Flame.Dlr
         }
         public Result Execute(string script)
         {
-            Result r = new Result();
             // Engine exceptions from the script are not caught here and reach the caller.
-            r.Data = _engine.Execute(script, Scope);
-            return check(r);
+            return check(new Result { Data = _engine.Execute(script, Scope) });
         }
 
         public void AddVariable(Variable variable)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using Flame.Reflection;
 
 namespace Flame.Dlr
@@ -33,11 +32,6 @@ namespace Flame.Dlr
         {
             // The text is kept in history, but only the current line goes to the socket.
             _script.Add(text);
-            StringBuilder str = new StringBuilder();
-            foreach (var s in _script)
-            {
-                str.Append(s + System.Environment.NewLine);
-            }
             // Throws if ClearScope has not run first, because the socket is only created there.
             return new Result {Data = _socket.Execute(text)};
         }

@@ -128,12 +128,10 @@ namespace Flame.Socket
                     }
                     catch (Exception ex)
                     {
-                        Result result = new Result();
-                        result.Data = ex.Message;
                         // Also when the listener could not start, so callers waiting on the status
                         // stop.
                         StatusServer = Socket.StatusServer.ConnectionClientClosing;
-                        exit(null, result);
+                        exit(null, new Result() { Data = ex.Message });
                     }
 
                 }));            
