@@ -193,8 +193,8 @@ namespace Flame.Controls
         #region Control specific
 
         public bool IsInputEmpty { get { return Input.Text == ""; } }
-        internal void SetInputCusorBegin() { Input.CurrentPos = 0; }
-        internal void SetInputCusorEnd() { Input.CurrentPos = Input.Text.Length; }
+        internal void SetInputCursorBegin() { Input.CurrentPos = 0; }
+        internal void SetInputCursorEnd() { Input.CurrentPos = Input.Text.Length; }
 
         #endregion
         Script _inputTextTemp;

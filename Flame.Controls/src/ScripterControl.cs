@@ -505,7 +505,7 @@ namespace Flame.Controls
 					Control con = this.Controls [key];
 					if (_inToNext) {
 						con.Focus ();
-						((InOutControl)con).SetInputCusorBegin ();
+						((InOutControl)con).SetInputCursorBegin ();
 						break;
 					}
 					if (con == y.InOutControl)
@@ -521,7 +521,7 @@ namespace Flame.Controls
 					if (con == y.InOutControl) {
 						if (_previous != null) { // if is not the first
 							_previous.Focus ();
-							((InOutControl)_previous).SetInputCusorEnd ();
+							((InOutControl)_previous).SetInputCursorEnd ();
 						}
 						break;
 					}
@@ -574,7 +574,7 @@ namespace Flame.Controls
 			return _inOutControl;
 		}
 		#endregion
-		#region _insertNewInOut
+		#region _insertDuplicateInOut
 		InOutControl _insertDuplicateInOut (int pos)
 		{
 			InOutControl _inOutControl = _createNewInOut ();

@@ -8,6 +8,6 @@ namespace Flame.Dlr
         /// <summary>
         /// Creating this instance builds a Ruby engine when the class is first initialised.
         /// </summary>
-        static readonly IronRubyExec rubyA = new IronRubyExec();
+        static readonly IronRubyExec ruby = new IronRubyExec();
     }
 }
